@@ -1,0 +1,7 @@
+namespace Web.Framework.Common.Infrastructure.Services.Interfaces
+{
+    public interface IMigrationManager
+    {
+        void MigrateUp();
+    }
+}

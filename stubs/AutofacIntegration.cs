@@ -1,0 +1,61 @@
+// Stand-in for Autofac.Integration.Mvc and Autofac.Integration.WebApi (Autofac.Mvc5 and
+// Autofac.WebApi2, not served here): controller registration and resolvers over the container.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Web.Http.Controllers;
+using System.Web.Mvc;
+
+namespace Autofac.Integration.Mvc
+{
+    public static class RegistrationExtensions
+    {
+        public static void RegisterControllers(this ContainerBuilder builder, params Assembly[] assemblies)
+        {
+            builder.RegisterAssemblyTypes(assemblies).AssignableTo<IController>();
+        }
+    }
+
+    public class AutofacDependencyResolver : IDependencyResolver
+    {
+        private readonly ILifetimeScope _container;
+        public AutofacDependencyResolver(ILifetimeScope container)
+        {
+            _container = container;
+        }
+
+        public object GetService(Type serviceType) => _container.ResolveOptional(serviceType);
+
+        public IEnumerable<object> GetServices(Type serviceType) =>
+            (IEnumerable<object>)_container.Resolve(typeof(IEnumerable<>).MakeGenericType(serviceType));
+    }
+}
+
+namespace Autofac.Integration.WebApi
+{
+    public static class RegistrationExtensions
+    {
+        public static void RegisterApiControllers(this ContainerBuilder builder, params Assembly[] assemblies)
+        {
+            builder.RegisterAssemblyTypes(assemblies).AssignableTo<IHttpController>();
+        }
+    }
+
+    public class AutofacWebApiDependencyResolver : System.Web.Http.Dependencies.IDependencyResolver
+    {
+        private readonly ILifetimeScope _container;
+        public AutofacWebApiDependencyResolver(ILifetimeScope container)
+        {
+            _container = container;
+        }
+
+        public object GetService(Type serviceType) => _container.ResolveOptional(serviceType);
+
+        public IEnumerable<object> GetServices(Type serviceType) =>
+            (IEnumerable<object>)_container.Resolve(typeof(IEnumerable<>).MakeGenericType(serviceType));
+
+        public System.Web.Http.Dependencies.IDependencyScope BeginScope() => new AutofacWebApiDependencyResolver(_container.BeginLifetimeScope());
+
+        public void Dispose() => _container.Dispose();
+    }
+}

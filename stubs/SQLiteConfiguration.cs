@@ -1,0 +1,29 @@
+// Stand-in for SQL Server under Entity Framework: named by codeConfigurationType in App.config, it
+// registers the SQLite provider so that the "ModelDb" connection string can point at a SQLite file.
+using System.Data.Common;
+using System.Data.Entity;
+using System.Data.Entity.Core.Common;
+using System.Data.Entity.Infrastructure;
+using System.Data.SQLite;
+using System.Data.SQLite.EF6;
+
+namespace Stubs
+{
+    public class SQLiteConfiguration : DbConfiguration
+    {
+        public SQLiteConfiguration()
+        {
+            SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
+            SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
+            SetProviderServices("System.Data.SQLite", (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices)));
+            SetProviderFactoryResolver(new FactoryResolver());
+        }
+
+        /// <summary>The netstandard SQLiteConnection does not name its factory; other connections do.</summary>
+        private class FactoryResolver : IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection) =>
+                connection is SQLiteConnection ? SQLiteFactory.Instance : DbProviderFactories.GetFactory(connection);
+        }
+    }
+}
