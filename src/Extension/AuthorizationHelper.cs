@@ -75,8 +75,7 @@ namespace Web.Framework.Common.Infrastructure.Extension
         {
             if (!string.IsNullOrEmpty(UserRoles))
             {
-                // Split does not trim, so "Admin, User" looks up a role named " User".
-                var roles = UserRoles.Split(',');
+                var roles = UserRoles.Split(',').Select(x => x.Trim()).ToArray();
                 if (!filterContext.HttpContext.User.UserIsInRoles(roles))
                 {
                     filterContext.Result = new RedirectToRouteResult(new RouteValueDictionary

@@ -32,9 +32,7 @@ namespace Web.Framework.Common.Infrastructure.Services
 
         public IQueryable<TEntity> GetAll(Expression<Func<TEntity, bool>> filter)
         {
-            // A null filter returns the whole set, soft-deleted rows included, unlike the filtered
-            // path below.
-            if (filter == null) return entity;
+            if (filter == null) return GetAll();
             return entity.Where(x => x.Deleted != true).Where(filter);
         }
 
