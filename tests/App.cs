@@ -26,9 +26,9 @@ namespace Tests
     /// </summary>
     public static class App
     {
-        public static readonly IContainer Container = Start();
+        public static readonly IContainer Container;
 
-        private static IContainer Start()
+        static App()
         {
             string connectionString = ConfigurationManager.ConnectionStrings["ModelDb"].ConnectionString;
             // Mono's System.Web puts a web configuration in place of the application's at the first
@@ -44,7 +44,7 @@ namespace Tests
             {
                 provider.GetRequiredService<IMigrationRunner>().MigrateUp();
             }
-            return AutofacConfig.RegisterDependencies(new ServiceCollection().AddAutoMapperConfig());
+            Container = AutofacConfig.RegisterDependencies(new ServiceCollection().AddAutoMapperConfig());
         }
 
         public static Users AddUser(string userName, string password, params string[] roles)
