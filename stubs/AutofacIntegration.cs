@@ -18,7 +18,7 @@ namespace Autofac.Integration.Mvc
 
     public class AutofacDependencyResolver : IDependencyResolver
     {
-        private readonly ILifetimeScope _container;
+        protected readonly ILifetimeScope _container;
         public AutofacDependencyResolver(ILifetimeScope container)
         {
             _container = container;
@@ -41,18 +41,12 @@ namespace Autofac.Integration.WebApi
         }
     }
 
-    public class AutofacWebApiDependencyResolver : System.Web.Http.Dependencies.IDependencyResolver
+    /// <summary>Resolves as the MVC resolver does, and scopes.</summary>
+    public class AutofacWebApiDependencyResolver : Mvc.AutofacDependencyResolver, System.Web.Http.Dependencies.IDependencyResolver
     {
-        private readonly ILifetimeScope _container;
-        public AutofacWebApiDependencyResolver(ILifetimeScope container)
+        public AutofacWebApiDependencyResolver(ILifetimeScope container) : base(container)
         {
-            _container = container;
         }
-
-        public object GetService(Type serviceType) => _container.ResolveOptional(serviceType);
-
-        public IEnumerable<object> GetServices(Type serviceType) =>
-            (IEnumerable<object>)_container.Resolve(typeof(IEnumerable<>).MakeGenericType(serviceType));
 
         public System.Web.Http.Dependencies.IDependencyScope BeginScope() => new AutofacWebApiDependencyResolver(_container.BeginLifetimeScope());
 

@@ -4,7 +4,6 @@ namespace DevExpress.Web
 {
     public enum Display
     {
-        None,
         Static,
         Dynamic
     }
@@ -12,9 +11,7 @@ namespace DevExpress.Web
     public enum GridCommandButtonRenderMode
     {
         Default,
-        Link,
-        Image,
-        Button
+        Image
     }
 
     public class RequiredFieldValidationPattern
@@ -25,7 +22,7 @@ namespace DevExpress.Web
     public class ValidationSettings
     {
         public RequiredFieldValidationPattern RequiredField { get; } = new RequiredFieldValidationPattern();
-        public Display Display { get; set; } = Display.Static;
+        public Display Display { get; set; }
     }
 
     public class EditProperties

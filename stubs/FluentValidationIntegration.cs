@@ -12,7 +12,7 @@ namespace FluentValidation.Mvc
     public class FluentValidationModelValidatorProvider : ModelValidatorProvider
     {
         public IValidatorFactory ValidatorFactory { get; set; }
-        public bool AddImplicitRequiredValidator { get; set; } = true;
+        public bool AddImplicitRequiredValidator { get; set; }
 
         public static void Configure(Action<FluentValidationModelValidatorProvider> configurationExpression = null)
         {

@@ -30,12 +30,6 @@ namespace Microsoft.AspNet.Identity
         Task<string> GetPasswordHashAsync(TUser user);
     }
 
-    public enum PasswordVerificationResult
-    {
-        Failed,
-        Success
-    }
-
     /// <summary>Base64 of a 16-byte salt followed by 32 bytes of PBKDF2 (1000 rounds).</summary>
     public class PasswordHasher
     {
@@ -47,13 +41,13 @@ namespace Microsoft.AspNet.Identity
             }
         }
 
-        public PasswordVerificationResult VerifyHashedPassword(string hashedPassword, string providedPassword)
+        public bool VerifyHashedPassword(string hashedPassword, string providedPassword)
         {
             byte[] stored = hashedPassword == null ? new byte[0] : Convert.FromBase64String(hashedPassword);
-            if (stored.Length != 48) return PasswordVerificationResult.Failed;
+            if (stored.Length != 48) return false;
             using (var pbkdf2 = new Rfc2898DeriveBytes(providedPassword, stored.Take(16).ToArray(), 1000))
             {
-                return pbkdf2.GetBytes(32).SequenceEqual(stored.Skip(16)) ? PasswordVerificationResult.Success : PasswordVerificationResult.Failed;
+                return pbkdf2.GetBytes(32).SequenceEqual(stored.Skip(16));
             }
         }
     }
@@ -73,7 +67,7 @@ namespace Microsoft.AspNet.Identity
             TUser user = await Store.FindByNameAsync(userName);
             if (user == null || !(Store is IUserPasswordStore<TUser> passwords)) return null;
             string hash = await passwords.GetPasswordHashAsync(user);
-            return PasswordHasher.VerifyHashedPassword(hash, password) == PasswordVerificationResult.Success ? user : null;
+            return PasswordHasher.VerifyHashedPassword(hash, password) ? user : null;
         }
 
         public virtual Task<ClaimsIdentity> CreateIdentityAsync(TUser user, string authenticationType)

@@ -49,11 +49,9 @@ namespace Microsoft.Owin.Security.OAuth
         public string Error { get; private set; }
         public string ErrorDescription { get; private set; }
 
-        public bool Validated()
+        public void Validated()
         {
             IsValidated = true;
-            Error = null;
-            return true;
         }
 
         public void SetError(string error, string errorDescription = null)
@@ -76,10 +74,10 @@ namespace Microsoft.Owin.Security.OAuth
         public string Password { get; }
         public AuthenticationTicket Ticket { get; private set; }
 
-        public bool Validated(AuthenticationTicket ticket)
+        public void Validated(AuthenticationTicket ticket)
         {
             Ticket = ticket;
-            return Validated();
+            Validated();
         }
     }
 

@@ -1,15 +1,10 @@
 using System;
-using System.Configuration;
 using System.Linq;
-using System.IO;
-using System.Reflection;
-using System.Security.Claims;
-using System.Web;
 using Autofac;
-using FluentMigrator.Runner;
 using Microsoft.AspNet.Identity;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Owin;
+using Stubs;
 using Web.Framework.Common.Domain.Builders;
 using Web.Framework.Common.Domain.Identity;
 using Web.Framework.Common.Infrastructure.Configuration;
@@ -21,8 +16,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// What an application's start does, once for all tests, on a SQLite file that gets its tables
-    /// from the library's migration; and a request of a signed-in or anonymous user.
+    /// What an application's start does, once for all tests, on the SQLite stand-in of ModelDb; a
+    /// user with a hashed password and roles; and a request of a signed-in or anonymous user.
     /// </summary>
     public static class App
     {
@@ -30,20 +25,7 @@ namespace Tests
 
         static App()
         {
-            string connectionString = ConfigurationManager.ConnectionStrings["ModelDb"].ConnectionString;
-            // Mono's System.Web puts a web configuration in place of the application's at the first
-            // request, and finds no web.config outside a web host: the application's is put back.
-            FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            object appConfig = configSystem.GetValue(null);
-            new HttpRequest("", "http://localhost/", "");
-            configSystem.SetValue(null, appConfig);
-            File.Delete("model.db");
-            using (var provider = new ServiceCollection().AddFluentMigratorCore()
-                .ConfigureRunner(rb => rb.AddSQLite().WithGlobalConnectionString(connectionString).ScanIn(typeof(ModelDb).Assembly).For.Migrations())
-                .BuildServiceProvider())
-            {
-                provider.GetRequiredService<IMigrationRunner>().MigrateUp();
-            }
+            SQLiteConfiguration.CreateTables(typeof(ModelDb).Assembly);
             Container = AutofacConfig.RegisterDependencies(new ServiceCollection().AddAutoMapperConfig());
         }
 
@@ -58,13 +40,6 @@ namespace Tests
             });
         }
 
-        public static IOwinContext Request(string userId)
-        {
-            var identity = userId == null ? new ClaimsIdentity() : new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, userId) }, "Test");
-            var owin = new OwinContext();
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null)) { User = new ClaimsPrincipal(identity) };
-            HttpContext.Current.Items["owin.Environment"] = owin.Environment;
-            return owin;
-        }
+        public static IOwinContext Request(string userId) => WebHost.Request(userId);
     }
 }

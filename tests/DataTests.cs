@@ -129,11 +129,11 @@ namespace Tests
         {
             var menus = new EntityTypeConfiguration<Menus>();
             var definitions = new EntityTypeConfiguration<DomainEntity>();
-            object seen = null, seenDefinition = null;
+            object seen = null;
             Assert.Same(menus, menus.Has(x => seen = x));
-            Assert.Same(definitions, definitions.HasDefinition(x => seenDefinition = x));
             Assert.Same(menus, seen);
-            Assert.Same(definitions, seenDefinition);
+            Assert.Same(definitions, definitions.HasDefinition(x => seen = x));
+            Assert.Same(definitions, seen);
         }
     }
 }
