@@ -1,6 +1,5 @@
-// Stand-in for Microsoft.AspNet.Identity.Core, Microsoft.AspNet.Identity.Owin and the
-// GetOwinContext extension of Microsoft.Owin.Host.SystemWeb (not served here): password users,
-// a PBKDF2 password hasher, claims identities and password sign-in on the OWIN context.
+// Stand-in for Microsoft.AspNet.Identity.Core and .Owin, and Microsoft.Owin.Host.SystemWeb's
+// GetOwinContext (not served here): password users, a PBKDF2 hasher and sign-in on OWIN.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 // Stand-in for Microsoft.Owin.Security, .OAuth and .Cookies (not served here): the ticket, the
-// OAuth server provider with the contexts that ApplicationOAuthProvider takes, and the defaults.
-// The OAuth authorization server that calls the provider is the host and is not rebuilt.
+// OAuth provider and its contexts, the defaults. The OAuth server that calls it is not rebuilt.
 using System.Collections.Generic;
 using System.Security.Claims;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
-// Stand-in for SQL Server under Entity Framework: named by codeConfigurationType in App.config, it
-// registers the SQLite provider so that the "ModelDb" connection string can point at a SQLite file,
-// which CreateTables makes anew with the application's migrations.
+// Stand-in for SQL Server: named in App.config, it registers EF's SQLite provider for the "ModelDb"
+// SQLite file, which CreateTables makes anew with the application's migrations.
 using System.Configuration;
 using System.Data.Common;
 using System.Data.Entity;
