@@ -3,25 +3,25 @@ using System.Threading.Tasks;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
 using Microsoft.Owin.Security;
-using Web.Framework.Common.Domain.Builders;
 using Web.Framework.Common.Domain.Identity;
+using Web.Framework.Common.Infrastructure.Services;
 
 namespace Web.Framework.Common.Infrastructure.Configuration
 {
     /// <summary>
-    /// Users of ModelDb for Identity; soft-deleted users are not found.
+    /// Users of ModelDb for Identity; the repository's GetAll leaves soft-deleted users out.
     /// </summary>
     public class ApplicationUserStore : IUserPasswordStore<Users>
     {
-        private readonly ModelDb _db;
-        public ApplicationUserStore(ModelDb db)
+        private readonly IRepository<Users> _users;
+        public ApplicationUserStore(IRepository<Users> users)
         {
-            _db = db;
+            _users = users;
         }
 
         public Task<Users> FindByNameAsync(string userName)
         {
-            return _db.Users.FirstOrDefaultAsync(x => x.UserName == userName && x.Deleted != true);
+            return _users.GetAll(x => x.UserName == userName).FirstOrDefaultAsync();
         }
 
         public Task<string> GetPasswordHashAsync(Users user)
