@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Entity.ModelConfiguration;
 using System.Linq;
 using System.Threading.Tasks;
@@ -71,6 +72,7 @@ namespace Tests
             Assert.DoesNotContain(menus.GetAll(), x => x.Id == menu.Id);
             Assert.DoesNotContain(menus.GetAll(x => x.Name == "New"), x => x.Id == menu.Id);
             Assert.DoesNotContain(menus.GetAll(null), x => x.Id == menu.Id);
+            await Assert.ThrowsAsync<KeyNotFoundException>(() => menus.Delete(x => x.Id == "none"));
         }
 
         [Fact]

@@ -64,6 +64,7 @@ namespace Tests
                 Assert.IsAssignableFrom(type, DependencyResolver.Current.GetService(type));
                 Assert.IsAssignableFrom(type, webApi.GetService(type));
             }
+            Assert.Single(DependencyResolver.Current.GetServices<ISecurityService>());
             Assert.NotNull(DependencyResolver.Current.GetService<HomeController>());
             Assert.NotNull(webApi.GetService(typeof(ValuesController)));
         }

@@ -29,7 +29,6 @@ namespace Web.Framework.Common.Infrastructure.Configuration
             builder.Populate(serviceCollection);
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies().OrderBy(x => x.FullName).ToArray();
             builder.RegisterControllers(assemblies);
-            builder.RegisterAssemblyModules(assemblies);
             builder.RegisterApiControllers(assemblies);
             foreach (var assembly in assemblies)
             {

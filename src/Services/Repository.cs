@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNet.Identity;
 using System.Web;
 using System;
+using System.Collections.Generic;
 
 namespace Web.Framework.Common.Infrastructure.Services
 {
@@ -58,9 +59,8 @@ namespace Web.Framework.Common.Infrastructure.Services
 
         public async Task Delete(Expression<Func<TEntity, bool>> filter)
         {
-            // FirstOrDefaultAsync yields null when nothing matches, so the next line throws in
-            // that case.
             TEntity entity = await FindAsync(filter);
+            if (entity == null) throw new KeyNotFoundException();
             entity.Deleted = true;
             await _db.SaveChangesAsync();
         }
