@@ -72,10 +72,9 @@ namespace Web.Framework.Common.Infrastructure.Configuration
             {
                 p.ValidatorFactory = new AutofacValidatorFactory();
             });
-            AutofacDependencyResolver ndr = new AutofacDependencyResolver(container);
             // Everything resolved through DependencyResolver.Current elsewhere depends on this
             // line having run.
-            DependencyResolver.SetResolver(ndr);
+            DependencyResolver.SetResolver(new AutofacDependencyResolver(container));
             GlobalConfiguration.Configuration.DependencyResolver = new AutofacWebApiDependencyResolver(container);
             return container;
         }

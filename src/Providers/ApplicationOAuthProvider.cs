@@ -60,8 +60,7 @@ namespace Web.Framework.Common.Infrastructure.Providers
         }
         public async Task<ClaimsIdentity> GenerateUserIdentityAsync(ApplicationUserManager manager, string authenticationType, Users user)
         {
-            var userIdentity = await manager.CreateIdentityAsync(user, authenticationType);
-            return userIdentity;
+            return await manager.CreateIdentityAsync(user, authenticationType);
         }
         public override Task TokenEndpoint(OAuthTokenEndpointContext context)
         {

@@ -23,8 +23,7 @@ namespace Web.Framework.Common.Infrastructure.Services
         {
             // A null RememberMe becomes false, and the last argument false means failed attempts
             // never trigger lockout.
-            SignInStatus res = await _signInManager.PasswordSignInAsync(item.Email, item.Password, item.RememberMe.GetValueOrDefault(), false);
-            return res;
+            return await _signInManager.PasswordSignInAsync(item.Email, item.Password, item.RememberMe.GetValueOrDefault(), false);
         }
     }
 }
