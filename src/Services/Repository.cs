@@ -18,43 +18,43 @@ namespace Web.Framework.Common.Infrastructure.Services
     public class Repository<TEntity> : IRepository<TEntity> where TEntity : BaseEntity
     {
         private readonly ModelDb _db;
-        private DbSet<TEntity> entity;
+        private DbSet<TEntity> _entities;
         public Repository(ModelDb db)
         {
             _db = db;
-            entity = _db.Set<TEntity>();
+            _entities = _db.Set<TEntity>();
         }
 
         public IQueryable<TEntity> GetAll()
         {
             // Deleted != true keeps rows whose Deleted is null as well as false.
-            return entity.Where(x => x.Deleted != true);
+            return _entities.Where(x => x.Deleted != true);
         }
 
         public IQueryable<TEntity> GetAll(Expression<Func<TEntity, bool>> filter)
         {
             if (filter == null) return GetAll();
-            return entity.Where(x => x.Deleted != true).Where(filter);
+            return _entities.Where(x => x.Deleted != true).Where(filter);
         }
 
         public TEntity FindById(string id)
         {
             // Find looks up by key and does not apply the Deleted check, so soft-deleted rows are
             // returned too.
-            return entity.Find(id);
+            return _entities.Find(id);
         }
 
         public TEntity Find(Expression<Func<TEntity, bool>> filter)
         {
             // AsNoTracking means changes to the returned entity are not saved by SaveChanges; use
             // FindAsync or Update for edits.
-            return entity.AsNoTracking().FirstOrDefault(filter);
+            return _entities.AsNoTracking().FirstOrDefault(filter);
         }
 
         public async Task<TEntity> FindAsync(Expression<Func<TEntity, bool>> filter)
         {
             // Tracked, so Delete can flip the flag and save without reattaching.
-            return await entity.FirstOrDefaultAsync(filter);
+            return await _entities.FirstOrDefaultAsync(filter);
         }
 
         public async Task Delete(Expression<Func<TEntity, bool>> filter)
@@ -77,7 +77,7 @@ namespace Web.Framework.Common.Infrastructure.Services
             // null for anonymous users.
             item.CreatedBy = HttpContext.Current.User.Identity.GetUserId();
             item.UpdatedBy = HttpContext.Current.User.Identity.GetUserId();
-            entity.Add(item);
+            _entities.Add(item);
             await _db.SaveChangesAsync();
             return item;
         }
@@ -90,7 +90,7 @@ namespace Web.Framework.Common.Infrastructure.Services
             item.UpdateOnUtc = DateTime.UtcNow;
             item.CreatedBy = HttpContext.Current.User.Identity.GetUserId();
             item.UpdatedBy = HttpContext.Current.User.Identity.GetUserId();
-            entity.Add(item);
+            _entities.Add(item);
             _db.SaveChanges();
             return item;
         }
